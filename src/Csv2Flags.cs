@@ -26,15 +26,16 @@ public class Csv2Flags : MonoBehaviour
     public static void DebugOutputGrid(string[,] grid)
     {
         string textOutput = string.Empty;
-        for (int y = 0; y < grid.GetUpperBound(0); y++)
+        for (int y = 0; y <= grid.GetUpperBound(1); y++)
         {
-            for (int x = 0; x < grid.GetUpperBound(1); x++)
+            for (int x = 0; x <= grid.GetUpperBound(0); x++)
             {
                 textOutput += grid[x, y];
                 textOutput += "|";
             }
             textOutput += "\n";
         }
+        Debug.Log(textOutput);
     }
 
   

@@ -187,7 +187,7 @@ public class LwfSprite : LWFObject
 
     public float getCurrentAnimationPerc()
     {
-        return (Time.time - animationStartTime)/(lwfFlags[currAnimation][1] * FPS + 0);
+        return (Time.time - animationStartTime)/((lwfFlags[currAnimation][1] - lwfFlags[currAnimation][0]) / FPS);
     }
 
     void setLoader()

@@ -99,6 +99,11 @@ public class PlayerController : MonoBehaviour
     void Update()
     {
         timeSinceTrail += Time.deltaTime;
+        if ((m_currentState == PlayerState.Flying || m_currentState == PlayerState.GameOver) && timeSinceTrail > 0.1f)
+        {
+            Instantiate(trail, transform.position, transform.rotation);
+            timeSinceTrail = 0;
+        }
     }
 
     void FixedUpdate()

@@ -14,8 +14,7 @@ public class StartScreenController : MonoBehaviour
 	    // Any of the four players can start the game.
 	    for(int i = 0; i < 4; i++)
 	    {
-            // Both tests check the same input, so only left starts the level.
-            if (InputManager.IsLeftDown(i) || InputManager.IsLeftDown(i))
+            if (InputManager.IsLeftDown(i) || InputManager.IsRightDown(i))
             {
                 Application.LoadLevel("Level");
             }

@@ -26,4 +26,13 @@ public class Csv2FlagsTests
         Assert.Throws<ArgumentException>(() => Csv2Flags.SplitCsvGrid("x\nIdle,1,2\nIdle,3,4", 1));
         Assert.Throws<FormatException>(() => Csv2Flags.SplitCsvGrid("x\nIdle,one,2", 1));
     }
+
+    [Fact]
+    public void DebugOutputGridWritesAGridThatIsNotSquare()
+    {
+        System.IO.StringWriter output = new System.IO.StringWriter();
+        Console.SetOut(output);
+        Csv2Flags.DebugOutputGrid(new[,] { { "a", "b", "c" }, { "d", "e", "f" } });
+        Assert.Equal("a|d|\nb|e|\nc|f|\n" + Environment.NewLine, output.ToString());
+    }
 }

@@ -53,6 +53,9 @@ public class SceneTests
         Scenes.Play("StartScreen");
         Scenes.Run(5);
         Assert.Equal("StartScreen", Engine.Scene);
+        Scenes.Run(1, KeyCode.D);
+        Assert.Equal("Level", Engine.Scene);
+        Scenes.Play("StartScreen");
         Scenes.Run(1, KeyCode.G);
         Assert.Equal("Level", Engine.Scene);
     }
@@ -216,5 +219,33 @@ public class SceneTests
         Ball().SendMessage("onPlayerTouch", 3);
         Scenes.Run(1);
         Assert.Equal(InputManager.getPlayerColor(3), Scenes.Find<BallGlowController>().Single().GetComponent<SpriteRenderer>().color);
+    }
+
+    [Fact]
+    public void AShortMoveAQuarterDonePlaysItsEnd()
+    {
+        StartRound();
+        LwfSprite sprite = Player(0).GetComponent<LwfSprite>();
+        while (!Scenes.Shown(sprite).StartsWith("UpStart"))
+        {
+            Scenes.Run(1, KeyCode.Z, KeyCode.X);
+        }
+        Scenes.Run(3, KeyCode.Z, KeyCode.X);
+        Player(0).GetComponent<Rigidbody2D>().velocity = new Vector2();
+        Scenes.Run(2);
+        Assert.StartsWith("UpEnd", Scenes.Shown(sprite));
+    }
+
+    [Fact]
+    public void FlyingFlyersLeaveTrailPiecesThatLastHalfASecond()
+    {
+        Scenes.Play("Level");
+        Scenes.Run(150);
+        Assert.Empty(Scenes.Find<TrailController>());
+        Scenes.Run(70);
+        List<TrailController> pieces = Scenes.Find<TrailController>().ToList();
+        Assert.NotEmpty(pieces);
+        Scenes.Run(26);
+        Assert.All(pieces, piece => Assert.False(piece));
     }
 }
