@@ -248,4 +248,32 @@ public class SceneTests
         Scenes.Run(26);
         Assert.All(pieces, piece => Assert.False(piece));
     }
+
+    [Fact]
+    public void ASpriteHoldsLoopsStopsFlipsAndReloads()
+    {
+        Scenes.Play("Level");
+        Scenes.Run(2);
+        LwfSprite sprite = Tiles()[0].GetComponent<LwfSprite>();
+        sprite.PlayAnimation("Illuminating", LwfSprite.AnimationType.PlayOnce);
+        Scenes.Run(25);
+        Assert.Equal("Illuminating:13", Scenes.Shown(sprite));
+        sprite.PlayAnimation("Illuminating", LwfSprite.AnimationType.Loop);
+        Scenes.Run(20);
+        Assert.InRange(sprite.lwf.rootMovie.currentFrame, 4, 6);
+        sprite.PlayAnimation("Lit", LwfSprite.AnimationType.Stop);
+        Scenes.Run(5);
+        Assert.Equal("Lit:15", Scenes.Shown(sprite));
+
+        sprite.lwf.width = 8;
+        sprite.Flip(true);
+        Assert.Equal((-1f, 8f), (sprite.lwf.rootMovie.scaleX, sprite.lwf.rootMovie.x));
+        sprite.Flip(false);
+        Assert.Equal((1f, 0f), (sprite.lwf.rootMovie.scaleX, sprite.lwf.rootMovie.x));
+
+        LWF.LWF before = sprite.lwf;
+        sprite.reloadImages();
+        Assert.NotSame(before, sprite.lwf);
+        Assert.Equal(new[] { 14, 15 }, sprite.lwfFlags["Lit"]);
+    }
 }
