@@ -193,7 +193,8 @@ public class SceneTests
         ball.GetComponent<Rigidbody2D>().velocity = new Vector2();
         Scenes.Run(1);
         TileController tile = Tiles()[9];
-        Assert.Equal("--------" + "-1" + new string('-', 18), string.Concat(Tiles().Select(t => t.ownedBy < 0 ? "-" : t.ownedBy.ToString())));
+        Assert.Equal(new[] { 1 }, Tiles().Select(t => t.ownedBy).Where(owner => owner >= 0));
+        Assert.Equal(1, tile.ownedBy);
         Assert.Equal(InputManager.getPlayerColor(1), tile.GetComponent<MeshRenderer>().material.color);
         Assert.StartsWith("Illuminating", Scenes.Shown(tile.GetComponent<LwfSprite>()));
         Scenes.Run(20);
