@@ -183,9 +183,8 @@ namespace UnityEngine
 
         internal static void Step(List<GameObject> live, float dt)
         {
-            List<GameObject> alive = live.Where(o => !o.destroyed).ToList();
-            alive.Select(o => o.GetComponent<Rigidbody2D>()).Where(body => body).ToList().ForEach(body => body.Step(dt));
-            List<Component> colliders = alive.SelectMany(o => o.components).Where(c => c is CircleCollider2D || c is BoxCollider2D).ToList();
+            live.Select(o => o.GetComponent<Rigidbody2D>()).Where(body => body).ToList().ForEach(body => body.Step(dt));
+            List<Component> colliders = live.SelectMany(o => o.components).Where(c => c is CircleCollider2D || c is BoxCollider2D).ToList();
             HashSet<(Component, Component)> now = new HashSet<(Component, Component)>();
             for (int i = 0; i < colliders.Count; i++)
             {
